@@ -36,6 +36,7 @@ public class GamePlayMannager : MonoBehaviour
 		// The camera and minimap track the spawned instance, not the prefab.
 		MainCamera.GetComponent<SmoothFollow> ().target = Bike.transform;
 		MiniMap.GetComponent<MapCanvasController> ().playerTransform = Bike.transform;
+		StartCoroutine (OptimizeFPS ());
 
 	}
 	void Update ()

@@ -357,7 +357,7 @@ public class MainMenuMannager : MonoBehaviour {
 	public void GetFreeCoinsBtnFuntion()
 	{
 		Debug.Log ("hhahhahahahhahahhaha");
-		MyAds.showRewardVideoAd();
+		ShowRewardedVideoForCoins ();
 	}
 	
 	
