@@ -66,6 +66,8 @@ public class MainMenuMannager : MonoBehaviour {
 		ExitPannel.SetActive(false);
 		MainCamera.SetActive(true);
 		GerageCamera.SetActive(false);
+		ParkingPoints.SetActive(false);
+		disable_all ();
 	}
 
 	public void PlayBtnFuntion()
@@ -90,9 +92,12 @@ public class MainMenuMannager : MonoBehaviour {
 	public void GerageBtnFuntion()
 	{
 
-		// Entering the garage resets the saved selection to bike 0 and previews it. Previews are
-		// kinematic so they stay on the display point.
+		// Entering the garage resets the saved selection, the browsed bike and BikeValue to bike 0 and
+		// previews it. Previews are kinematic so they stay on the display point.
 		PlayerPrefs.SetInt("BikeNumber", 0);
+		BikeNumber = 0;
+		PlayerPrefs.SetInt("BikeValue", 0);
+		LockSystem ();
 		CurrentBike = (GameObject)Instantiate (BikeArray [0], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
 		CurrentBike.GetComponent<Rigidbody>().isKinematic = true;
 		MainMenuPannel.SetActive (false);
@@ -142,9 +147,9 @@ public class MainMenuMannager : MonoBehaviour {
 	
 	public void MusicOnOffBtnFunction()
 	{
-		// Sound is saved as 1 for on and 0 for off. A missing key reads 0, so the first press
-		// turns sound on.
-		if (PlayerPrefs.GetInt ("Sound") == 1) {
+		// Sound is saved as 1 for on and 0 for off. A missing key reads 1, as sound plays until
+		// the first press turns it off.
+		if (PlayerPrefs.GetInt ("Sound", 1) == 1) {
 			AudioListener.pause = true;
 			SoundBtn.GetComponent<Image> ().sprite = SoundOff;
 			PlayerPrefs.SetInt ("Sound", 0);

@@ -236,7 +236,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, int> ints = new Dictionary<string, int>();
-		public static int GetInt(string key) => ints.TryGetValue(key, out int v) ? v : 0;
+		public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out int v) ? v : defaultValue;
 		public static void SetInt(string key, int value) => ints[key] = value;
 		public static void DeleteAll() => ints.Clear();
 	}

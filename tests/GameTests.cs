@@ -62,6 +62,7 @@ public class GameTests
 		Assert.Equal((false, true), (M.MainMenuPannel.activeSelf, M.SettingPannel.activeSelf));
 		Run("click GerageBtnFuntion", "click BackBtn");
 		Assert.Equal((true, false, false, true, false), (M.MainMenuPannel.activeSelf, M.SettingPannel.activeSelf, M.GeragePannel.activeSelf, M.MainCamera.activeSelf, M.GerageCamera.activeSelf));
+		Assert.Equal((false, 0), (M.ParkingPoints.activeSelf, Tagged("PlayerBike").Length));
 		Run("click ExitBtnFuntion");
 		Assert.Equal((false, true), (M.MainMenuPannel.activeSelf, M.ExitPannel.activeSelf));
 		Assert.Contains("interstitial shown", Run("click NoBTnFunction"));
@@ -79,13 +80,13 @@ public class GameTests
 	}
 
 	[Fact]
-	public void SoundButtonTurnsSoundOnFirstThenOff()
+	public void SoundButtonTurnsSoundOffFirstThenOn()
 	{
 		var image = M.SoundBtn.GetComponent<Image>();
 		Run("click MusicOnOffBtnFunction");
-		Assert.Equal((false, M.SoundOn, 1), (AudioListener.pause, image.sprite, PlayerPrefs.GetInt("Sound")));
-		Run("click MusicOnOffBtnFunction");
 		Assert.Equal((true, M.SoundOff, 0), (AudioListener.pause, image.sprite, PlayerPrefs.GetInt("Sound")));
+		Run("click MusicOnOffBtnFunction");
+		Assert.Equal((false, M.SoundOn, 1), (AudioListener.pause, image.sprite, PlayerPrefs.GetInt("Sound")));
 	}
 
 	[Fact]
@@ -103,6 +104,11 @@ public class GameTests
 		Assert.Equal((0, false, true), (PlayerPrefs.GetInt("BikeValue"), M.BuyBtn.activeSelf, M.SelectBtn.activeSelf));
 		Run("click RightBtnFunction");
 		Assert.Equal((1, "1000"), (PlayerPrefs.GetInt("BikeValue"), M.PriceText.text));
+		// Entering again starts over at bike 0, whatever was browsed before.
+		Run("click BackBtn", "click GerageBtnFuntion");
+		Assert.Equal((0, false, true), (PlayerPrefs.GetInt("BikeValue"), M.BuyBtn.activeSelf, M.SelectBtn.activeSelf));
+		Run("click LeftBtnFuntion");
+		Assert.Equal("Bike3(Clone)", Tagged("PlayerBike").Single().name);
 	}
 
 	[Fact]
