@@ -31,7 +31,7 @@ public class GamePlayMannager : MonoBehaviour
 		Time.timeScale = 1;
 		// CurrentBike comes from the menu's saved BikeNumber and must be a valid index into
 		// MyBikes.
-		Bike = (GameObject)Instantiate (MyBikes[StaticMannager.CurrentBike], BikeIntialPos.transform.position, BikeIntialPos.transform.rotation);
+		Bike = Instantiate (MyBikes[StaticMannager.CurrentBike], BikeIntialPos.transform.position, BikeIntialPos.transform.rotation);
 		Invoke ("PessangerCall", 20);
 		// The camera and minimap track the spawned instance, not the prefab.
 		MainCamera.GetComponent<SmoothFollow> ().target = Bike.transform;

@@ -98,7 +98,7 @@ public class MainMenuMannager : MonoBehaviour {
 		BikeNumber = 0;
 		PlayerPrefs.SetInt("BikeValue", 0);
 		LockSystem ();
-		CurrentBike = (GameObject)Instantiate (BikeArray [0], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
+		CurrentBike = Instantiate (BikeArray [0], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
 		CurrentBike.GetComponent<Rigidbody>().isKinematic = true;
 		MainMenuPannel.SetActive (false);
 		MainCamera.SetActive (false);
@@ -171,7 +171,7 @@ public class MainMenuMannager : MonoBehaviour {
 			
 			disable_all ();
 			BikeNumber-=1;
-			CurrentBike = (GameObject)Instantiate (BikeArray[BikeNumber], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
+			CurrentBike = Instantiate (BikeArray[BikeNumber], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
 			CurrentBike.GetComponent<Rigidbody>().isKinematic = true;
 			print ("truck"+BikeNumber);
 			PlayerPrefs.SetInt("BikeValue",BikeNumber);
@@ -184,7 +184,7 @@ public class MainMenuMannager : MonoBehaviour {
 			
 			disable_all ();
 			BikeNumber = BikeArray.Length-1;
-			CurrentBike = (GameObject)Instantiate (BikeArray [BikeArray.Length-1], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
+			CurrentBike = Instantiate (BikeArray [BikeArray.Length-1], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
 			LockSystem ();
 			CurrentBike.GetComponent<Rigidbody>().isKinematic = true;
 			Debug.Log("truck" +BikeNumber);
@@ -198,7 +198,7 @@ public class MainMenuMannager : MonoBehaviour {
 			
 			disable_all ();
 		
-			CurrentBike = (GameObject)Instantiate (BikeArray [BikeNumber-=1], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
+			CurrentBike = Instantiate (BikeArray [BikeNumber-=1], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
 			CurrentBike.GetComponent<Rigidbody>().isKinematic = true;
 			PlayerPrefs.SetInt("BikeValue",BikeNumber-=1);
 			
@@ -222,7 +222,7 @@ public class MainMenuMannager : MonoBehaviour {
 			BikeNumber+=1;
 			BikeArray[BikeNumber].SetActive(true);
 		 
-			CurrentBike = (GameObject)Instantiate (BikeArray[BikeNumber], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
+			CurrentBike = Instantiate (BikeArray[BikeNumber], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
 			CurrentBike.GetComponent<Rigidbody>().isKinematic = true;
 			LockSystem ();
 			Debug.Log ("truck"+BikeNumber);
@@ -234,7 +234,7 @@ public class MainMenuMannager : MonoBehaviour {
 			
 			disable_all ();
 
-			CurrentBike = (GameObject)Instantiate (BikeArray [0], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
+			CurrentBike = Instantiate (BikeArray [0], BikeInitailPos.transform.position, BikeInitailPos.transform.rotation);
 			CurrentBike.GetComponent<Rigidbody>().isKinematic = true;
 			BikeNumber = 0;
 			Debug.Log ("Truck" +BikeNumber);
