@@ -34,36 +34,36 @@ public class BikeStop : MonoBehaviour
 	{
 		// These are looked up again every frame because the bike, seat and passenger are spawned
 		// at runtime. The last active match wins.
-		GameObject[] go = GameObject.FindGameObjectsWithTag ("PlayerBike");
+		GameObject[] bikes = GameObject.FindGameObjectsWithTag ("PlayerBike");
 		
 		
-		for (int i=0; i<go.Length; i++)
+		for (int i=0; i<bikes.Length; i++)
 		{
-			if (go[i].activeSelf)
+			if (bikes[i].activeSelf)
 			{
-				Player = go[i];
+				Player = bikes[i];
 			}
 		}
 
-		GameObject[] go1 = GameObject.FindGameObjectsWithTag ("SittingPos");
+		GameObject[] seats = GameObject.FindGameObjectsWithTag ("SittingPos");
 		
 		
-		for (int i=0; i<go1.Length; i++)
+		for (int i=0; i<seats.Length; i++)
 		{
-			if (go1[i].activeSelf)
+			if (seats[i].activeSelf)
 			{
-				SittingPos = go1[i];
+				SittingPos = seats[i];
 			}
 		}
 
-		GameObject[] go2 = GameObject.FindGameObjectsWithTag ("Pessanger");
+		GameObject[] pessangers = GameObject.FindGameObjectsWithTag ("Pessanger");
 		
 		
-		for (int i=0; i<go2.Length; i++)
+		for (int i=0; i<pessangers.Length; i++)
 		{
-			if (go2[i].activeSelf)
+			if (pessangers[i].activeSelf)
 			{
-				HumanPessanger = go2[i];
+				HumanPessanger = pessangers[i];
 			}
 		}
 

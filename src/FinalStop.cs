@@ -21,25 +21,25 @@ public class FinalStop : MonoBehaviour {
 	void Update ()
 	{
 
-		GameObject[] go = GameObject.FindGameObjectsWithTag ("PlayerBike");
+		GameObject[] bikes = GameObject.FindGameObjectsWithTag ("PlayerBike");
 		
 		
-		for (int i=0; i<go.Length; i++)
+		for (int i=0; i<bikes.Length; i++)
 		{
-			if (go[i].activeSelf)
+			if (bikes[i].activeSelf)
 			{
-				Player = go[i];
+				Player = bikes[i];
 			}
 		}
 
-		GameObject[] go1 = GameObject.FindGameObjectsWithTag ("Pessanger");
+		GameObject[] pessangers = GameObject.FindGameObjectsWithTag ("Pessanger");
 		
 		
-		for (int i=0; i<go1.Length; i++)
+		for (int i=0; i<pessangers.Length; i++)
 		{
-			if (go1[i].activeSelf)
+			if (pessangers[i].activeSelf)
 			{
-				Pessanger = go1[i];
+				Pessanger = pessangers[i];
 			}
 		}
 	

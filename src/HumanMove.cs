@@ -22,14 +22,14 @@ public class HumanMove : MonoBehaviour {
 		
 		// The active EndPoint is re-read each frame because NextPosition switches which waypoint
 		// is active.
-		GameObject[] go = GameObject.FindGameObjectsWithTag ("EndPoint");
+		GameObject[] endPoints = GameObject.FindGameObjectsWithTag ("EndPoint");
 		
 		
-		for (int i=0; i<go.Length; i++)
+		for (int i=0; i<endPoints.Length; i++)
 		{
-			if (go[i].activeSelf)
+			if (endPoints[i].activeSelf)
 			{
-				Endpos = go[i];
+				Endpos = endPoints[i];
 				EndPosition=  Endpos.transform;
 			}
 		}
